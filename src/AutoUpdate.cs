@@ -1,0 +1,113 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Diagnostics;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Threading;
+using Microsoft.Win32;
+
+using System.Security.Principal;
+namespace NoteTube
+{
+
+	class AutoUpdate
+	{
+		/// <summary>
+		/// The calling (old) version
+		/// </summary>
+		public string strVersion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
+		
+		public void CheckUpdate(Player owner)
+		{	
+			//new version
+			WebClient myWebClient = new WebClient();
+			try {
+				myWebClient.DownloadFile("http://media-player.example/releases/version","version");
+			}
+			catch (System.Exception) {
+				MessageBox.Show("Unable to connect the network!");
+			}
+			
+			try {
+				StreamReader file = new StreamReader("version");
+			 
+				string str = file.ReadToEnd();
+				file.Close();
+				
+				if (strVersion != str) {
+					MessageBox.Show("New version is avaible! http://media-player.example/");
+				}
+			}
+			catch (System.Exception) {
+				MessageBox.Show("Unable to connect the network!");
+			}
+		}
+
+		public delegate string MyDelegate(string file);   
+		private static string BgDwnload(string file)
+		{
+
+			string url = "http://media-player.example/releases/autoupdate/Self-Updater_exe";
+			try {
+		  WebClient wc = new WebClient();
+		  wc.DownloadFile(url,file);
+			}
+			catch (Exception e) {
+		  	Console.WriteLine(e.ToString());
+			}
+			return "\n";
+		}
+
+		private static string BgDwnload2(string file)
+		{
+
+			string url = "http://media-player.example/releases/autoupdate/Ionic.Zip.dll";
+			try {
+		  WebClient wc = new WebClient();
+		  wc.DownloadFile(url,file);
+			}
+			catch (Exception e) {
+		  	Console.WriteLine(e.ToString());
+			}
+			return "\n";
+		}
+
+		public delegate string MyDelegate2(string file);   
+		  
+		public void Update() {
+			string myfile = "Self-Updater.exe";     
+			MyDelegate2 myDelegate = new MyDelegate2(BgDwnload);   
+			IAsyncResult result = myDelegate.BeginInvoke(myfile,null ,null);   
+			
+			Console.WriteLine(myfile);
+			  
+			while(!result.IsCompleted)   
+			{   
+				Console.Write(".");   
+				Thread.Sleep(50);   
+			}    
+			myDelegate.EndInvoke(result);   
+
+			string myfile2 = "Ionic.Zip.dll";     
+			MyDelegate2 myDelegate2 = new MyDelegate2(BgDwnload2);   
+			IAsyncResult result2 = myDelegate2.BeginInvoke(myfile2,null ,null);   
+			
+			Console.WriteLine(myfile2);
+			  
+			while(!result2.IsCompleted)   
+			{   
+				Console.Write(".");   
+				Thread.Sleep(50);   
+			}    
+			myDelegate2.EndInvoke(result2);  
+			  
+			ProcessStartInfo startInfo = new ProcessStartInfo();   
+			startInfo.Verb = "runas";
+
+			startInfo.FileName = "Self-Updater.exe";  
+			Process.Start(startInfo);  
+		
+		}
+	}
+}
