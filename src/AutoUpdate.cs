@@ -27,6 +27,7 @@ namespace NoteTube
 			}
 			catch (System.Exception) {
 				MessageBox.Show("Unable to connect the network!");
+				return;
 			}
 			
 			try {
