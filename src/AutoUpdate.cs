@@ -56,6 +56,7 @@ namespace NoteTube
 			}
 			catch (Exception e) {
 		  	Console.WriteLine(e.ToString());
+		  	return null;
 			}
 			return "\n";
 		}
@@ -70,6 +71,7 @@ namespace NoteTube
 			}
 			catch (Exception e) {
 		  	Console.WriteLine(e.ToString());
+		  	return null;
 			}
 			return "\n";
 		}
@@ -88,7 +90,7 @@ namespace NoteTube
 				Console.Write(".");   
 				Thread.Sleep(50);   
 			}    
-			myDelegate.EndInvoke(result);   
+			string updater = myDelegate.EndInvoke(result);   
 
 			string myfile2 = "Ionic.Zip.dll";     
 			MyDelegate2 myDelegate2 = new MyDelegate2(BgDwnload2);   
@@ -101,7 +103,11 @@ namespace NoteTube
 				Console.Write(".");   
 				Thread.Sleep(50);   
 			}    
-			myDelegate2.EndInvoke(result2);  
+			string library = myDelegate2.EndInvoke(result2);  
+			if (updater == null || library == null) {
+				MessageBox.Show("Unable to connect the network!");
+				return;
+			}
 			  
 			ProcessStartInfo startInfo = new ProcessStartInfo();   
 			startInfo.Verb = "runas";

@@ -91,5 +91,8 @@ public class PlayerTest
 		for (int i = 0; i < 100 && !File.Exists("Self-Updater.log"); i++)
 			Thread.Sleep(100);
 		Assert.Equal("Self-Updater started\n", File.ReadAllText("Self-Updater.log"));
+
+		// the site can't be reached: nothing to start, and the user is told
+		Assert.Equal(new[] { "Unable to connect the network!" }, Click(Update, false));
 	}
 }
