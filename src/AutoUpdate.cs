@@ -46,7 +46,7 @@ namespace NoteTube
 		}
 
 		public delegate string MyDelegate(string file);   
-		private static string BgDwnload(string file)
+		private static string DownloadUpdater(string file)
 		{
 
 			string url = "http://media-player.example/releases/autoupdate/Self-Updater_exe";
@@ -61,7 +61,7 @@ namespace NoteTube
 			return "\n";
 		}
 
-		private static string BgDwnload2(string file)
+		private static string DownloadLibrary(string file)
 		{
 
 			string url = "http://media-player.example/releases/autoupdate/Ionic.Zip.dll";
@@ -80,7 +80,7 @@ namespace NoteTube
 		  
 		public void Update() {
 			string myfile = "Self-Updater.exe";     
-			MyDelegate2 myDelegate = new MyDelegate2(BgDwnload);   
+			MyDelegate2 myDelegate = new MyDelegate2(DownloadUpdater);   
 			IAsyncResult result = myDelegate.BeginInvoke(myfile,null ,null);   
 			
 			Console.WriteLine(myfile);
@@ -93,7 +93,7 @@ namespace NoteTube
 			string updater = myDelegate.EndInvoke(result);   
 
 			string myfile2 = "Ionic.Zip.dll";     
-			MyDelegate2 myDelegate2 = new MyDelegate2(BgDwnload2);   
+			MyDelegate2 myDelegate2 = new MyDelegate2(DownloadLibrary);   
 			IAsyncResult result2 = myDelegate2.BeginInvoke(myfile2,null ,null);   
 			
 			Console.WriteLine(myfile2);
