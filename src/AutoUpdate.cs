@@ -79,31 +79,31 @@ namespace NoteTube
 		public delegate string MyDelegate2(string file);   
 		  
 		public void Update() {
-			string myfile = "Self-Updater.exe";     
-			MyDelegate2 myDelegate = new MyDelegate2(DownloadUpdater);   
-			IAsyncResult result = myDelegate.BeginInvoke(myfile,null ,null);   
+			string updaterFile = "Self-Updater.exe";     
+			MyDelegate2 updaterDownload = new MyDelegate2(DownloadUpdater);   
+			IAsyncResult updaterResult = updaterDownload.BeginInvoke(updaterFile,null ,null);   
 			
-			Console.WriteLine(myfile);
+			Console.WriteLine(updaterFile);
 			  
-			while(!result.IsCompleted)   
+			while(!updaterResult.IsCompleted)   
 			{   
 				Console.Write(".");   
 				Thread.Sleep(50);   
 			}    
-			string updater = myDelegate.EndInvoke(result);   
+			string updater = updaterDownload.EndInvoke(updaterResult);   
 
-			string myfile2 = "Ionic.Zip.dll";     
-			MyDelegate2 myDelegate2 = new MyDelegate2(DownloadLibrary);   
-			IAsyncResult result2 = myDelegate2.BeginInvoke(myfile2,null ,null);   
+			string libraryFile = "Ionic.Zip.dll";     
+			MyDelegate2 libraryDownload = new MyDelegate2(DownloadLibrary);   
+			IAsyncResult libraryResult = libraryDownload.BeginInvoke(libraryFile,null ,null);   
 			
-			Console.WriteLine(myfile2);
+			Console.WriteLine(libraryFile);
 			  
-			while(!result2.IsCompleted)   
+			while(!libraryResult.IsCompleted)   
 			{   
 				Console.Write(".");   
 				Thread.Sleep(50);   
 			}    
-			string library = myDelegate2.EndInvoke(result2);  
+			string library = libraryDownload.EndInvoke(libraryResult);  
 			if (updater == null || library == null) {
 				MessageBox.Show("Unable to connect the network!");
 				return;
