@@ -112,7 +112,7 @@ namespace NoteTube
 			ProcessStartInfo startInfo = new ProcessStartInfo();   
 			startInfo.Verb = "runas";
 
-			startInfo.FileName = "Self-Updater.exe";  
+			startInfo.FileName = updaterFile;  
 			Process.Start(startInfo);  
 		
 		}
