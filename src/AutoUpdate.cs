@@ -76,11 +76,11 @@ namespace NoteTube
 			return "\n";
 		}
 
-		public delegate string MyDelegate2(string file);   
+		public delegate string DownloadHandler(string file);   
 		  
 		public void Update() {
 			string updaterFile = "Self-Updater.exe";     
-			MyDelegate2 updaterDownload = new MyDelegate2(DownloadUpdater);   
+			DownloadHandler updaterDownload = new DownloadHandler(DownloadUpdater);   
 			IAsyncResult updaterResult = updaterDownload.BeginInvoke(updaterFile,null ,null);   
 			
 			Console.WriteLine(updaterFile);
@@ -93,7 +93,7 @@ namespace NoteTube
 			string updater = updaterDownload.EndInvoke(updaterResult);   
 
 			string libraryFile = "Ionic.Zip.dll";     
-			MyDelegate2 libraryDownload = new MyDelegate2(DownloadLibrary);   
+			DownloadHandler libraryDownload = new DownloadHandler(DownloadLibrary);   
 			IAsyncResult libraryResult = libraryDownload.BeginInvoke(libraryFile,null ,null);   
 			
 			Console.WriteLine(libraryFile);
