@@ -33,10 +33,10 @@ namespace NoteTube
 			try {
 				StreamReader file = new StreamReader("version");
 			 
-				string str = file.ReadToEnd();
+				string latestVersion = file.ReadToEnd();
 				file.Close();
 				
-				if (strVersion != str) {
+				if (strVersion != latestVersion) {
 					MessageBox.Show("New version is avaible! http://media-player.example/");
 				}
 			}
